@@ -1,0 +1,76 @@
+using Common;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace CommonMonoGame
+{
+	public class Texture2DImpl : Common.Texture2D
+	{
+		public Microsoft.Xna.Framework.Graphics.Texture2D impl;
+
+		public override int Width {
+			get {
+				return impl.Width;
+			}
+		}
+
+		public override int Height {
+			get {
+				return impl.Height;
+			}
+		}
+		
+		public Texture2DImpl(Microsoft.Xna.Framework.Graphics.Texture2D tex)
+		{
+			impl = tex;
+		}
+		
+		
+	}
+	
+	public class RenderTarget2DImpl : Common.RenderTarget2D
+	{
+		public Microsoft.Xna.Framework.Graphics.RenderTarget2D impl;
+		public GraphicsDeviceImpl gd;
+
+		public override int Width {
+			get {
+				return impl.Width;
+			}
+		}
+
+		public override int Height {
+			get {
+				return impl.Height;
+			}
+		}
+		
+		public override Common.GraphicsDevice GraphicsDevice {
+			get { return gd; }
+		}
+		
+		public RenderTarget2DImpl(Common.GraphicsDevice graphicsDevice, int width, int height, bool mipMap, Common.SurfaceFormat preferredFormat, Common.DepthFormat preferredDepthFormat, int preferredMultiSampleCount, Common.RenderTargetUsage usage)
+		{
+			// The device must be a GraphicsDeviceImpl, because the framework render target needs
+			// the underlying framework device.
+			gd = (GraphicsDeviceImpl)graphicsDevice;
+			// Passes the Common format, depth and usage enums directly to the framework
+			// constructor, so they must convert to the framework types.
+			impl = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(((GraphicsDeviceImpl)(graphicsDevice)).impl, width, height, mipMap, preferredFormat, preferredDepthFormat, preferredMultiSampleCount, usage);
+
+		}
+		
+		public RenderTarget2DImpl(Common.GraphicsDevice graphicsDevice, int width, int height)
+		{
+			gd = (GraphicsDeviceImpl)graphicsDevice;
+			impl = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(((GraphicsDeviceImpl)(graphicsDevice)).impl, width, height);
+			
+		}
+		
+		protected override Common.Texture2D ToTex ()
+		{
+		// Wraps the render target itself rather than a copy, so the texture shows whatever is
+		// drawn into the target later.
+		return new Texture2DImpl(impl);
+		}
+	}
+}
