@@ -61,9 +61,8 @@ namespace CommonMonoGame
 		
 		void Common.SoundEffect.Play(float volume, float pitch, float pan, bool onGamePad, int gamePadIdx)
 		{
-			// Only the default Play is called, so the volume, pitch, pan and gamepad arguments
-			// have no effect here.
-			impl.Play();
+			// The gamepad arguments have no framework counterpart and are not used.
+			impl.Play(volume, pitch, pan);
 		}
 	}
 	
@@ -87,9 +86,8 @@ namespace CommonMonoGame
 		}
 		
 		Common.SoundState Common.SoundEffectInstance.State {
-			// Returns the framework's SoundState as Common.SoundState, so this relies on a
-			// conversion between the two types existing.
-			get { return impl.State; }
+			// Cast by number: Common.SoundState keeps the framework's numbering.
+			get { return (Common.SoundState)impl.State; }
 		}
 		
 		public SoundEffectIsntanceImpl(Microsoft.Xna.Framework.Audio.SoundEffectInstance sei)

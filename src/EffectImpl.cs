@@ -83,7 +83,12 @@ namespace CommonMonoGame
 		}
 		
 		Common.Vector2[] Common.EffectParameter.GetValueVector2Array ()
-		{throw new System.NotImplementedException();
+		{var v = impl.GetValueVector2Array ();
+			var r = new Common.Vector2[v.Length];
+			for (int i = 0; i < v.Length; i++) {
+				r[i] = new Common.Vector2 (v[i].X, v[i].Y);
+			}
+			return r;
 		}
 		
 		Common.Vector3 Common.EffectParameter.GetValueVector3 ()
@@ -93,7 +98,12 @@ namespace CommonMonoGame
 		
 		Common.Vector3[] Common.EffectParameter.GetValueVector3Array ()
 		{
-			throw new System.NotImplementedException();
+			var v = impl.GetValueVector3Array ();
+			var r = new Common.Vector3[v.Length];
+			for (int i = 0; i < v.Length; i++) {
+				r[i] = new Common.Vector3 (v[i].X, v[i].Y, v[i].Z);
+			}
+			return r;
 		}
 		
 		Common.Vector4 Common.EffectParameter.GetValueVector4 ()
@@ -104,7 +114,12 @@ namespace CommonMonoGame
 		
 		Common.Vector4[] Common.EffectParameter.GetValueVector4Array ()
 		{
-			throw new System.NotImplementedException();
+			var v = impl.GetValueVector4Array ();
+			var r = new Common.Vector4[v.Length];
+			for (int i = 0; i < v.Length; i++) {
+				r[i] = new Common.Vector4 (v[i].X, v[i].Y, v[i].Z, v[i].W);
+			}
+			return r;
 		}
 		
 		void Common.EffectParameter.SetValue (bool value)
@@ -119,27 +134,38 @@ namespace CommonMonoGame
 		
 		void Common.EffectParameter.SetValue (int[] value)
 		{
-			throw new System.NotImplementedException();
+			impl.SetValue (value);
+		}
+		
+		/// <summary>
+		/// Copies the matrix field by field in row-major order; M12 maps to M12 and so on, with
+		/// no transpose. SpriteBatchImpl converts its transform the same way.
+		/// </summary>
+		public static Microsoft.Xna.Framework.Matrix Convert (Common.Matrix value)
+		{
+			return new Microsoft.Xna.Framework.Matrix(value.M11, value.M12, value.M13, value.M14, 
+			                                          value.M21, value.M22, value.M23, value.M24, 
+			                                          value.M31, value.M32, value.M33, value.M34, 
+			                                          value.M41, value.M42, value.M43, value.M44);
 		}
 		
 		void Common.EffectParameter.SetValue (Common.Matrix value)
 		{
-			// Copies the matrix field by field in row-major order; M12 maps to M12 and so on, with
-			// no transpose.
-			impl.SetValue (new Microsoft.Xna.Framework.Matrix(value.M11, value.M12, value.M13, value.M14, 
-			                                          value.M21, value.M22, value.M23, value.M24, 
-			                                          value.M31, value.M32, value.M33, value.M34, 
-			                                          value.M41, value.M42, value.M43, value.M44));
+			impl.SetValue (Convert (value));
 		}
 		
 		void Common.EffectParameter.SetValue (Common.Matrix[] value)
 		{
-			throw new System.NotImplementedException();
+			var v = new Microsoft.Xna.Framework.Matrix[value.Length];
+			for (int i = 0; i < value.Length; i++) {
+				v[i] = Convert (value[i]);
+			}
+			impl.SetValue (v);
 		}
 		
 		void Common.EffectParameter.SetValue (Common.Quaternion value)
 		{
-			throw new System.NotImplementedException();
+			impl.SetValue (new Microsoft.Xna.Framework.Quaternion(value.X, value.Y, value.Z, value.W));
 		}
 		
 		void Common.EffectParameter.SetValue (float value)
@@ -191,7 +217,11 @@ namespace CommonMonoGame
 		
 		void Common.EffectParameter.SetValue (Common.Vector3[] value)
 		{
-			throw new System.NotImplementedException();
+			var v = new Microsoft.Xna.Framework.Vector3[value.Length];
+			for (int i = 0; i < value.Length; i++) {
+				v[i] = new Microsoft.Xna.Framework.Vector3(value[i].X, value[i].Y, value[i].Z);
+			}
+			impl.SetValue (v);
 		}
 		
 		void Common.EffectParameter.SetValue (Common.Vector4 value)
@@ -201,12 +231,16 @@ namespace CommonMonoGame
 		
 		void Common.EffectParameter.SetValue (Common.Vector4[] value)
 		{
-			throw new System.NotImplementedException();
+			var v = new Microsoft.Xna.Framework.Vector4[value.Length];
+			for (int i = 0; i < value.Length; i++) {
+				v[i] = new Microsoft.Xna.Framework.Vector4(value[i].X, value[i].Y, value[i].Z, value[i].W);
+			}
+			impl.SetValue (v);
 		}
 		
 		void Common.EffectParameter.SetValueTranspose (Common.Matrix value)
 		{
-			throw new System.NotImplementedException();
+			impl.SetValueTranspose (Convert (value));
 		}
 
 	}

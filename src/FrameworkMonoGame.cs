@@ -71,12 +71,9 @@ namespace CommonMonoGame
             throw new NotImplementedException();
         }
 
-        /// <summary>
-        /// The trigger motor values are ignored; only the two main motors are set.
-        /// </summary>
         public bool PlatformSetVibration(int index, float leftMotor, float rightMotor, float leftTrigger, float rightTrigger)
         {
-            return Microsoft.Xna.Framework.Input.GamePad.SetVibration(index, leftMotor, rightMotor);
+            return Microsoft.Xna.Framework.Input.GamePad.SetVibration(index, leftMotor, rightMotor, leftTrigger, rightTrigger);
         }
 
         /// <summary>

@@ -26,11 +26,11 @@ namespace CommonMonoGame
 		Microsoft.Xna.Framework.Graphics.GraphicsDevice gd;
 		
 		/// <summary>
-		/// Only setting is supported; reading a slot throws.
+		/// Reading a slot wraps its texture in a new Texture2DImpl; an empty slot reads null.
 		/// </summary>
 		Common.Texture Common.TextureCollection.this [int index] {
 			get {
-				throw new System.NotImplementedException();
+				return gd.Textures[index] != null ? new Texture2DImpl((Microsoft.Xna.Framework.Graphics.Texture2D)gd.Textures[index]) : null;
 			}
 			set {
 				// Null clears the slot; any other value must be a Texture2DImpl or the cast

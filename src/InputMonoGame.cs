@@ -57,11 +57,11 @@ namespace CommonMonoGame
         private readonly Xna.Keys[] keyCodes = (Xna.Keys[])Enum.GetValues(typeof(Xna.Keys));
 
         /// <summary>
-        /// The dead-zone modes are ignored, so MonoGame's default dead zone applies.
+        /// The dead-zone modes are cast by number to MonoGame's.
         /// </summary>
         GamePadState Common.IInputImpl.PlatformGetState(int index, GamePadDeadZone leftDeadZoneMode, GamePadDeadZone rightDeadZoneMode)
         {
-            var state = Xna.GamePad.GetState(index);
+            var state = Xna.GamePad.GetState(index, (Xna.GamePadDeadZone)leftDeadZoneMode, (Xna.GamePadDeadZone)rightDeadZoneMode);
             var r = new GamePadState(new GamePadThumbSticks(new Vector2(state.ThumbSticks.Left.X, state.ThumbSticks.Left.Y),
                                                             new Vector2(state.ThumbSticks.Right.X, state.ThumbSticks.Right.Y)),
                                      new GamePadTriggers(state.Triggers.Left, state.Triggers.Right),
@@ -71,12 +71,9 @@ namespace CommonMonoGame
             return r;
         }
 
-        /// <summary>
-        /// Only the two main motors are driven; the trigger motor values are dropped.
-        /// </summary>
         bool Common.IInputImpl.PlatformSetVibration(int index, float leftMotor, float rightMotor, float leftTrigger, float rightTrigger)
         {
-            return Xna.GamePad.SetVibration(index, leftMotor, rightMotor);
+            return Xna.GamePad.SetVibration(index, leftMotor, rightMotor, leftTrigger, rightTrigger);
         }
     }
 }

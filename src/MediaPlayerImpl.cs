@@ -59,9 +59,10 @@ namespace CommonMonoGame
 			// The cast throws if the song did not come from ContentManagerImpl, because only
 			// SongImpl carries a framework instance.
 			var audioSong = (SongImpl)song;
+			// The previous song is stopped, so only one song plays at a time.
+			if (pSong != null) pSong.Stop();
 			pSong = audioSong.impl;
 			pSong.Volume = volume;
-			// The previous song is not stopped, so it can keep playing alongside the new one.
 			pSong.Play();	
 		}
 

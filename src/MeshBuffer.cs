@@ -44,6 +44,8 @@ namespace CommonMonoGame
             foreach (var pass in effectimpl.CurrentTechnique.Passes)
             {
                 pass.Apply();
+                // Set after Apply, which fills the slots from the effect's own texture parameters.
+                dev.Textures[0] = texture != null ? ((Texture2DImpl)texture).impl : null;
                 // Any remainder from a non-multiple-of-3 index count is dropped. For example, 10
                 // indices draw 3 triangles.
                 dev.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, vertex, 0, vertex.Length, indices, 0, indices.Length / 3);

@@ -31,7 +31,7 @@ namespace CommonMonoGame
 		public Microsoft.Xna.Framework.Graphics.SpriteBatch impl;
 		public GraphicsDeviceImpl gd;
 		Common.GraphicsDevice SpriteBatch.GraphicsDevice => gd;
-		Common.TextureCollection SpriteBatch.Textures => throw new NotImplementedException();
+		Common.TextureCollection SpriteBatch.Textures => ((Common.GraphicsDevice)gd).Textures;
 
 		/// <summary>
 		/// Keys are the Common state objects themselves, so a cached entry is found again only when
@@ -158,7 +158,7 @@ namespace CommonMonoGame
                 state.MultiSampleAntiAlias = inState.MultiSampleAntiAlias;
                 state.Name = inState.Name;
                 state.ScissorTestEnable = inState.ScissorTestEnable;
-                state.SlopeScaleDepthBias = state.SlopeScaleDepthBias;
+                state.SlopeScaleDepthBias = inState.SlopeScaleDepthBias;
                 state.Tag = inState.Tag;
 				rasterizerStates[inState] = state;
 			}
@@ -168,15 +168,11 @@ namespace CommonMonoGame
 
 		/// <summary>
 		/// A null argument passes null through to MonoGame, which then uses its own default for
-		/// that state. Effects are expected to be EffectImpl, and any other type throws
-		/// InvalidCastException.
+		/// that state; a null transform means no transform. Effects are expected to be
+		/// EffectImpl, and any other type throws InvalidCastException.
 		/// </summary>
 		void SpriteBatch.Begin(SpriteSortMode sortMode, Common.BlendState blendState, SamplerState samplerState, Common.DepthStencilState depthStencilState, Common.RasterizerState rasterizerState, Common.Effect effect, Common.Matrix? transformMatrix)
 		{
-            // Any transform matrix throws, so callers must pass null. MonoGame then receives a
-            // null transform, which means no transform.
-            if (transformMatrix != null)
-				throw new NotImplementedException();
             // The sort mode is cast by numeric value, so the two SpriteSortMode enums must stay in
             // the same order.
             impl.Begin((Microsoft.Xna.Framework.Graphics.SpriteSortMode)sortMode, 
@@ -185,7 +181,7 @@ namespace CommonMonoGame
 				depthStencilState == null ? null : Convert(depthStencilState), 
 				rasterizerState == null ? null : Convert(rasterizerState), 
 				effect == null ? null : ((EffectImpl)effect).impl, 
-				null);
+				transformMatrix == null ? null : EffectParameterImpl.Convert(transformMatrix.Value));
         }
 
         /// <summary>
@@ -281,11 +277,16 @@ namespace CommonMonoGame
 		}
 
 		/// <summary>
-		/// This overload always throws, so callers must use one of the fixed-argument overloads.
+		/// Draws by the destination rectangle when one is given, else by the position, through the
+		/// fixed-argument overloads. A missing origin, scale or color is zero, one or white.
 		/// </summary>
 		void SpriteBatch.Draw(Texture2D texture, Vector2? position, Rectangle? destinationRectangle, Rectangle? sourceRectangle, Vector2? origin, float rotation, Vector2? scale, Color? color, SpriteEffects effects, float layerDepth)
 		{
-			throw new NotImplementedException();
+			SpriteBatch sb = this;
+			if (destinationRectangle.HasValue)
+				sb.Draw(texture, destinationRectangle.Value, sourceRectangle, color ?? new Color(255, 255, 255, 255), rotation, origin ?? new Vector2(0, 0), effects, layerDepth);
+			else
+				sb.Draw(texture, position.Value, sourceRectangle, color ?? new Color(255, 255, 255, 255), rotation, origin ?? new Vector2(0, 0), scale ?? new Vector2(1, 1), effects, layerDepth);
 		}
 
 		/// <summary>

@@ -53,9 +53,8 @@ namespace CommonMonoGame
 			// The device must be a GraphicsDeviceImpl, because the framework render target needs
 			// the underlying framework device.
 			gd = (GraphicsDeviceImpl)graphicsDevice;
-			// Passes the Common format, depth and usage enums directly to the framework
-			// constructor, so they must convert to the framework types.
-			impl = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(((GraphicsDeviceImpl)(graphicsDevice)).impl, width, height, mipMap, preferredFormat, preferredDepthFormat, preferredMultiSampleCount, usage);
+			// The Common format, depth and usage enums are cast by number to the framework's.
+			impl = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(((GraphicsDeviceImpl)(graphicsDevice)).impl, width, height, mipMap, (Microsoft.Xna.Framework.Graphics.SurfaceFormat)preferredFormat, (Microsoft.Xna.Framework.Graphics.DepthFormat)preferredDepthFormat, preferredMultiSampleCount, (Microsoft.Xna.Framework.Graphics.RenderTargetUsage)usage);
 
 		}
 		
