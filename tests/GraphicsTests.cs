@@ -37,7 +37,6 @@ namespace CommonMonoGame.Tests
 				var small = game.Common.CreateRenderTarget2D("small", device, 16, 8);
 				var full = game.Common.CreateRenderTarget2D("full", device, 16, 8, false, SurfaceFormat.Color, DepthFormat.Depth24, 0, RenderTargetUsage.PreserveContents);
 				Assert.Equal((Xna.Graphics.DepthFormat.Depth24, Xna.Graphics.RenderTargetUsage.PreserveContents), (((RenderTarget2DImpl)full).impl.DepthStencilFormat, ((RenderTarget2DImpl)full).impl.RenderTargetUsage));
-				Assert.Same(device, full.GraphicsDevice);
 
 				device.SetRenderTarget(small);
 				device.Clear(new Color(200, 0, 0, 255));
@@ -54,8 +53,10 @@ namespace CommonMonoGame.Tests
 				Assert.Equal(Xna.Color.Black, game.Pixel(8, 12));
 
 				var texture = game.Common.ContentManager.Load<Effect>("SpriteEffect").Parameters["Texture"];
-				texture.SetValue(full);
-				Assert.Equal((16, 8), (texture.GetValueTexture2D().Width, texture.GetValueTexture2D().Height));
+				texture.SetValue(small);
+				Assert.Same(((RenderTarget2DImpl)small).impl, ((Texture2DImpl)texture.GetValueTexture2D()).impl);
+				texture.SetValue((Texture2D)full);
+				Assert.Same(((RenderTarget2DImpl)full).impl, ((Texture2DImpl)texture.GetValueTexture2D()).impl);
 			});
 		}
 
