@@ -25,7 +25,7 @@ namespace CommonMonoGame
         public static FrameworkMonoGame instance;
 
         /// <summary>
-        /// This list only keeps references. Removing a buffer does not dispose its vertex buffer.
+        /// This list only keeps references. DestroyMeshBuffer disposes the buffer's vertex buffer.
         /// </summary>
         List<MeshBuffer> meshBuffers = new List<MeshBuffer>();
 
@@ -101,6 +101,7 @@ namespace CommonMonoGame
             // If the buffer is not a MeshBuffer this throws InvalidCastException. If it is not in
             // the list, Remove just returns false.
             meshBuffers.Remove((MeshBuffer)meshBuffer);
+            ((MeshBuffer)meshBuffer).vb.Dispose();
         }
 
         public void Update()

@@ -13,7 +13,7 @@ namespace CommonMonoGame
     {
         VertexPositionColorTexture[] vertex;
         short[] indices;
-        VertexBuffer vb;
+        public VertexBuffer vb;
         GraphicsDevice dev;
         RasterizerState rasterizerSate;
         public MeshBuffer(int vertexCount, ushort[] indices)
@@ -25,8 +25,8 @@ namespace CommonMonoGame
             this.indices = new short[indices.Length];
             for (int i = 0; i < indices.Length; ++i)
                 this.indices[i] = (short)indices[i];
-            // This buffer is created but never filled or bound. Drawing uses the managed vertex
-            // array.
+            // This buffer is created but never filled or bound, and is disposed by DestroyMeshBuffer.
+            // Drawing uses the managed vertex array.
             vb = new VertexBuffer(dev, typeof(VertexPositionColorTexture), vertexCount, BufferUsage.None);
             rasterizerSate = new RasterizerState();
             rasterizerSate.CullMode = CullMode.None;

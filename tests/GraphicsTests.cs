@@ -172,6 +172,7 @@ namespace CommonMonoGame.Tests
 				game.Common.GraphicsDevice.Clear(Black);
 				mesh.Draw(game.Common.ContentManager.Load<Texture2D>("square"), effect);
 				game.Common.DestroyMeshBuffer(mesh);
+				Assert.True(((MeshBuffer)mesh).vb.IsDisposed);
 				Assert.Equal(Orange, game.Pixel(40, 40));
 				Assert.Equal(Xna.Color.Black, game.Pixel(240, 150));
 			});
