@@ -70,8 +70,8 @@ namespace CommonMonoGame
 				state.ColorWriteChannels1 = (Microsoft.Xna.Framework.Graphics.ColorWriteChannels)inState.ColorWriteChannels1;
 				state.ColorWriteChannels2 = (Microsoft.Xna.Framework.Graphics.ColorWriteChannels)inState.ColorWriteChannels2;
 				state.ColorWriteChannels3 = (Microsoft.Xna.Framework.Graphics.ColorWriteChannels)inState.ColorWriteChannels3;
-				state.IndependentBlendEnable = (Boolean)inState.IndependentBlendEnable;
-				state.MultiSampleMask = (Int32)inState.MultiSampleMask;
+				state.IndependentBlendEnable = inState.IndependentBlendEnable;
+				state.MultiSampleMask = inState.MultiSampleMask;
 				state.Name = inState.Name;
 				state.Tag = inState.Tag;
 				blendStates[inState] = state;
@@ -98,9 +98,9 @@ namespace CommonMonoGame
 				state.ComparisonFunction = (Microsoft.Xna.Framework.Graphics.CompareFunction)inState.ComparisonFunction;
 				state.Filter = (Microsoft.Xna.Framework.Graphics.TextureFilter)inState.Filter;
 				state.FilterMode = (Microsoft.Xna.Framework.Graphics.TextureFilterMode)inState.FilterMode;
-				state.MaxAnisotropy = (Int32)inState.MaxAnisotropy;
-				state.MaxMipLevel = (Int32)inState.MaxMipLevel;
-				state.MipMapLevelOfDetailBias = (Single)inState.MipMapLevelOfDetailBias;
+				state.MaxAnisotropy = inState.MaxAnisotropy;
+				state.MaxMipLevel = inState.MaxMipLevel;
+				state.MipMapLevelOfDetailBias = inState.MipMapLevelOfDetailBias;
 				state.Name = inState.Name;
 				state.Tag = inState.Tag;
 				samplerStates[inState] = state;
@@ -122,20 +122,20 @@ namespace CommonMonoGame
 				state.CounterClockwiseStencilFail = (Microsoft.Xna.Framework.Graphics.StencilOperation)inState.CounterClockwiseStencilFail;
 				state.CounterClockwiseStencilFunction = (Microsoft.Xna.Framework.Graphics.CompareFunction)inState.CounterClockwiseStencilFunction;
 				state.CounterClockwiseStencilPass = (Microsoft.Xna.Framework.Graphics.StencilOperation)inState.CounterClockwiseStencilPass;
-				state.DepthBufferEnable = (Boolean)inState.DepthBufferEnable;
+				state.DepthBufferEnable = inState.DepthBufferEnable;
 				state.DepthBufferFunction = (Microsoft.Xna.Framework.Graphics.CompareFunction)inState.DepthBufferFunction;
-				state.DepthBufferWriteEnable = (Boolean)inState.DepthBufferWriteEnable;
+				state.DepthBufferWriteEnable = inState.DepthBufferWriteEnable;
 				state.Name = inState.Name;
-				state.ReferenceStencil = (Int32)inState.ReferenceStencil;
+				state.ReferenceStencil = inState.ReferenceStencil;
 				state.StencilDepthBufferFail = (Microsoft.Xna.Framework.Graphics.StencilOperation)inState.StencilDepthBufferFail;
-				state.StencilEnable = (Boolean)inState.StencilEnable;
+				state.StencilEnable = inState.StencilEnable;
 				state.StencilFail = (Microsoft.Xna.Framework.Graphics.StencilOperation)inState.StencilFail;
 				state.StencilFunction = (Microsoft.Xna.Framework.Graphics.CompareFunction)inState.StencilFunction;
-				state.StencilMask = (Int32)inState.StencilMask;
+				state.StencilMask = inState.StencilMask;
 				state.StencilPass = (Microsoft.Xna.Framework.Graphics.StencilOperation)inState.StencilPass;
-				state.StencilWriteMask = (Int32)inState.StencilWriteMask;
+				state.StencilWriteMask = inState.StencilWriteMask;
 				state.Tag = inState.Tag;
-				state.TwoSidedStencilMode = (Boolean)inState.TwoSidedStencilMode;
+				state.TwoSidedStencilMode = inState.TwoSidedStencilMode;
 				depthStates[inState] = state;
 			}
 

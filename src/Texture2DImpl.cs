@@ -54,14 +54,14 @@ namespace CommonMonoGame
 			// the underlying framework device.
 			gd = (GraphicsDeviceImpl)graphicsDevice;
 			// The Common format, depth and usage enums are cast by number to the framework's.
-			impl = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(((GraphicsDeviceImpl)(graphicsDevice)).impl, width, height, mipMap, (Microsoft.Xna.Framework.Graphics.SurfaceFormat)preferredFormat, (Microsoft.Xna.Framework.Graphics.DepthFormat)preferredDepthFormat, preferredMultiSampleCount, (Microsoft.Xna.Framework.Graphics.RenderTargetUsage)usage);
+			impl = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(gd.impl, width, height, mipMap, (Microsoft.Xna.Framework.Graphics.SurfaceFormat)preferredFormat, (Microsoft.Xna.Framework.Graphics.DepthFormat)preferredDepthFormat, preferredMultiSampleCount, (Microsoft.Xna.Framework.Graphics.RenderTargetUsage)usage);
 
 		}
 		
 		public RenderTarget2DImpl(Common.GraphicsDevice graphicsDevice, int width, int height)
 		{
 			gd = (GraphicsDeviceImpl)graphicsDevice;
-			impl = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(((GraphicsDeviceImpl)(graphicsDevice)).impl, width, height);
+			impl = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(gd.impl, width, height);
 			
 		}
 		
