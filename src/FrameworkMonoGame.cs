@@ -20,7 +20,7 @@ namespace CommonMonoGame
         public GraphicsDeviceImpl gdImpl;
         public SpriteBatchImpl sbImpl;
         public ContentManagerImpl cmImpl;
-        public MediaPlayerImpl mpImple;
+        public MediaPlayerImpl mpImpl;
 
         public static FrameworkMonoGame instance;
 
@@ -35,7 +35,7 @@ namespace CommonMonoGame
             gdImpl = new GraphicsDeviceImpl(gd);
             sbImpl = new SpriteBatchImpl(new Microsoft.Xna.Framework.Graphics.SpriteBatch(gd));
             cmImpl = new ContentManagerImpl(cm);
-            mpImple = new MediaPlayerImpl();
+            mpImpl = new MediaPlayerImpl();
         }
 
         Common.GraphicsDevice IFrameworkImpl.GraphicsDevice => gdImpl;
@@ -44,7 +44,7 @@ namespace CommonMonoGame
 
         Common.ContentManager IFrameworkImpl.ContentManager => cmImpl;
 
-        IMediaPlayer IFrameworkImpl.MediaPlayer => mpImple;
+        IMediaPlayer IFrameworkImpl.MediaPlayer => mpImpl;
 
         public RenderTarget2D CreateRenderTarget2D(Common.GraphicsDevice graphicsDevice, int width, int height, bool mipMap, SurfaceFormat preferredFormat, DepthFormat preferredDepthFormat, int preferredMultiSampleCount, RenderTargetUsage usage)
         {
@@ -106,7 +106,7 @@ namespace CommonMonoGame
 
         public void Update()
         {
-            mpImple.Update();
+            mpImpl.Update();
         }
     }
 }

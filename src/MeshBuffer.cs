@@ -15,7 +15,7 @@ namespace CommonMonoGame
         short[] indices;
         public VertexBuffer vb;
         GraphicsDevice dev;
-        RasterizerState rasterizerSate;
+        RasterizerState rasterizerState;
         public MeshBuffer(int vertexCount, ushort[] indices)
         {
             // This relies on a FrameworkMonoGame having been constructed first; otherwise instance
@@ -28,8 +28,8 @@ namespace CommonMonoGame
             // This buffer is created but never filled or bound, and is disposed by DestroyMeshBuffer.
             // Drawing uses the managed vertex array.
             vb = new VertexBuffer(dev, typeof(VertexPositionColorTexture), vertexCount, BufferUsage.None);
-            rasterizerSate = new RasterizerState();
-            rasterizerSate.CullMode = CullMode.None;
+            rasterizerState = new RasterizerState();
+            rasterizerState.CullMode = CullMode.None;
         }
 
         void Common.IMeshBuffer.Draw(Common.Texture2D texture, Effect effect)
@@ -39,7 +39,7 @@ namespace CommonMonoGame
             // The device's rasterizer state is saved and put back after drawing, so the no-cull
             // state does not leak into later draws. An exception during a pass skips the restore.
             var oldRasterizerState = FrameworkMonoGame.instance.gdImpl.impl.RasterizerState;
-            FrameworkMonoGame.instance.gdImpl.impl.RasterizerState = rasterizerSate;
+            FrameworkMonoGame.instance.gdImpl.impl.RasterizerState = rasterizerState;
 
             foreach (var pass in effectimpl.CurrentTechnique.Passes)
             {
